@@ -147,9 +147,9 @@ namespace Lorrevia.Game.Steam.Scores
             // Near the top the window is pinned at 0 and extends downwards instead.
             int minIndex = Math.Max(0, startIndex - changeableEntries / 2);
             int maxIndex = minIndex + ScoresPerRequest;
-            // The caller's rows are cut from the window on arrival using this 1-based start rank.
+            // The caller's rows are cut from the window on arrival using this 1-based start rank and count.
             requestedStartRank = startIndex + 1;
-            requestedCount = maxIndex - minIndex;
+            requestedCount = count;
             leaderboard.LeaderboardEntriesReceived += leaderboard_LeaderboardEntriesReceived;
 
             Debug.Log("Requesting entries to Steam (minindex " + minIndex + " maxindex " + maxIndex);

@@ -1,14 +1,9 @@
 namespace Lorrevia.Game.Steam.Stats {
   using System;
   using System.Collections.Generic;
-  using Core;
-  using UI.Skins;
-  using Content;
 
   using Game.Stats;
   using Game.Steam;
-  using Game.Steam.Input;
-  using LorreVia;
   using CommunityExpressNS;
   using Game.Steam.Awards;
 

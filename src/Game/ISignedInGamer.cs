@@ -1,0 +1,8 @@
+using Lorrevia.Game.Scores;
+
+namespace Lorrevia.Game
+{
+  public interface ISignedInGamer : IGamer
+  {
+  }
+}

@@ -1,0 +1,10 @@
+namespace Lorrevia.Game
+{
+  public enum PlayerIndex
+  {
+    One,
+    Two,
+    Three,
+    Four
+  }
+}

@@ -1,0 +1,7 @@
+namespace Lorrevia.Game.Scores
+{
+  public interface IGamer
+  {
+    string Gamertag { get; }
+  }
+}

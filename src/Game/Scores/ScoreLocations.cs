@@ -1,0 +1,11 @@
+namespace Lorrevia.Game.Scores
+{
+  public enum ScoreLocations
+  {
+    /// <summary>
+    /// The player and friends.
+    /// </summary>
+    Player,
+    Global
+  }
+}

@@ -1,0 +1,8 @@
+namespace Lorrevia.Game.Scores
+{
+  public enum SortModes
+  {
+    Ascending,
+    Descending
+  }
+}

@@ -1,0 +1,8 @@
+// Stand-in for a Steam enum: the values the game uses.
+namespace CommunityExpressNS
+{
+  public enum ELeaderboardDisplayType
+  {
+    TimeMilliSeconds
+  }
+}

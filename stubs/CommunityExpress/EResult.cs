@@ -1,0 +1,9 @@
+// Stand-in for a Steam enum: the values the game uses.
+namespace CommunityExpressNS
+{
+  public enum EResult
+  {
+    Success,
+    Fail
+  }
+}
