@@ -61,6 +61,8 @@ namespace Tests
       rows = null;
       board.RequestScores(125, 128, null, Rows);
       Assert.Equal(new[] { 125, 126, 127 }, rows.Select(e => e.GlobalRank));
+      board.RequestScores(160, 170, null, Rows);
+      Assert.Empty(rows);
       Find("Empty", ScoreLocations.Global).RequestScores(0, 10, null, Rows);
       platform.Update();
       Assert.Empty(rows);
@@ -74,11 +76,18 @@ namespace Tests
       Score("Fastest", 1, 10);
       Steam.Friends.Add(new CommunityExpressNS.SteamID(2));
       platform = Start();
-      Find("Fastest", ScoreLocations.Player).RequestScores(0, 10, null, Rows);
+      ILeaderboard board = Find("Fastest", ScoreLocations.Player);
+      board.RequestScores(1, 10, null, Rows);
       platform.Update();
+      Assert.Equal(new[] { "User1" }, rows.Select(e => e.Gamertag));
+      Assert.Equal(1, first);
+      Assert.Equal(2, count);
+      board.RequestScores(0, 10, null, Rows);
       Assert.Equal(new[] { "User2", "User1" }, rows.Select(e => e.Gamertag));
       Assert.Equal(0, first);
-      Assert.Equal(2, count);
+      Find("Fastest", ScoreLocations.Global).RequestScores(3, 10, null, Rows);
+      platform.Update();
+      Assert.Empty(rows);
     }
 
     [Fact]

@@ -33,6 +33,7 @@ namespace Lorrevia.Game.Steam.Scores
     /// </summary>
     float lastUpdate = -UpdateTime;
     List<KeyValuePair<int, byte[]>> attachedFiles = new List<KeyValuePair<int, byte[]>>(1);
+    int pendingShares;
 
     public SteamLeaderboard(SteamLeaderboardManager manager, Leaderboard leaderboard, ScoreLocations requestedScoreLocations)
     {
@@ -90,7 +91,7 @@ namespace Lorrevia.Game.Steam.Scores
       {
         // Converts the 1-based requested rank to a buffer offset; e.g. requested rank 51 with
         // minRank 1 gives offset 50.
-        int start = GameMath.Clamp(0, bufferedEntries.Count - 1, requestedStartRank - minRank);
+        int start = GameMath.Clamp(0, bufferedEntries.Count, requestedStartRank - minRank);
         int count2 = GameMath.Clamp(0, bufferedEntries.Count - start, requestedCount);
         IEnumerable<ILeaderboardEntry> range = bufferedEntries.GetRange(start, count2);
         
@@ -120,7 +121,7 @@ namespace Lorrevia.Game.Steam.Scores
         // idea: since Steam passes fr original request only a number of top entries, to avoid repeating another identical request we should already have these scores
         if (revalidateLeaderboardData == false && startIndex + 1 >= minRank && (endIndex <= maxRank || maxRank == EntryCount))
         {
-          int bufferedStartIndex = startIndex + 1 - minRank;
+          int bufferedStartIndex = Math.Min(startIndex + 1 - minRank, bufferedEntries.Count);
           // Clamped to the buffer, so a range past the end returns fewer entries.
           int count2 = Math.Min(endIndex - startIndex, bufferedEntries.Count - bufferedStartIndex);
           Debug.Log("Retrieving cached entries (start " + startIndex + " end " + endIndex + " minRank " + minRank + " maxRank " + maxRank + " (from " + bufferedStartIndex + ", count " + count2 + ")");
@@ -133,7 +134,7 @@ namespace Lorrevia.Game.Steam.Scores
         switch (location)
         {
           case ScoreLocations.Player:
-            requestedStartRank = 1;
+            requestedStartRank = startIndex + 1;
             requestedCount = endIndex - startIndex;
             leaderboard.LeaderboardEntriesReceived += leaderboard_LeaderboardEntriesReceived;
             leaderboard.RequestFriendLeaderboardEntries(manager.MaxScoreDetails);
@@ -219,7 +220,10 @@ namespace Lorrevia.Game.Steam.Scores
           string fileName = "Leaderboards/" + sender.LeaderboardName + ".dat";
           CommunityExpress.Instance.RemoteStorage.WriteFile(fileName, attachedFile);
 
-          CommunityExpress.Instance.RemoteStorage.FileShared += RemoteStorage_FileShared;
+          if (pendingShares++ == 0)
+          {
+            CommunityExpress.Instance.RemoteStorage.FileShared += RemoteStorage_FileShared;
+          }
           CommunityExpress.Instance.RemoteStorage.FileShare(fileName);
 
           if (attachedFiles.Count == 0)
@@ -239,8 +243,11 @@ namespace Lorrevia.Game.Steam.Scores
       {
         leaderboard.AttachLeaderboardUGC(args.SharedFile);
       }
-      // Unsubscribes after the first share result, whichever file it is for.
-      CommunityExpress.Instance.RemoteStorage.FileShared -= RemoteStorage_FileShared;
+      // Unsubscribes after the last pending share result.
+      if (--pendingShares == 0)
+      {
+        CommunityExpress.Instance.RemoteStorage.FileShared -= RemoteStorage_FileShared;
+      }
     }
   }
 }

@@ -176,6 +176,7 @@ namespace Lorrevia.Game.Steam.Scores
 
     public void Dispose()
     {
+      CommunityExpress.Instance.Leaderboards.LeaderboardReceived -= Leaderboards_LeaderboardReceived;
     }
   }
 }
