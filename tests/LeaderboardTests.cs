@@ -63,6 +63,7 @@ namespace Tests
       Assert.Equal(new[] { 125, 126, 127 }, rows.Select(e => e.GlobalRank));
       board.RequestScores(160, 170, null, Rows);
       Assert.Empty(rows);
+      rows = null;
       Find("Empty", ScoreLocations.Global).RequestScores(0, 10, null, Rows);
       platform.Update();
       Assert.Empty(rows);
