@@ -35,17 +35,17 @@ namespace Lorrevia.Game.Steam.Scores
     List<KeyValuePair<int, byte[]>> attachedFiles = new List<KeyValuePair<int, byte[]>>(1);
     int pendingShares;
 
-    public SteamLeaderboard(SteamLeaderboardManager manager, Leaderboard leaderboard, ScoreLocations requestedScoreLocations)
+    public SteamLeaderboard(SteamLeaderboardManager manager, Leaderboard leaderboard, ScoreLocations location)
     {
       this.manager = manager;
       this.leaderboard = leaderboard;
-      this.location = requestedScoreLocations;
+      this.location = location;
       this.period = 0;
       this.bufferedEntries = new List<ILeaderboardEntry>(ScoresPerRequest);
       this.minRank = -1;
       this.maxRank = -1;
       // For friends-only boards the count is unknown until entries arrive.
-      if (requestedScoreLocations != ScoreLocations.Player)
+      if (location != ScoreLocations.Player)
       {
         this.entryCount = leaderboard.EntryCount;
       }

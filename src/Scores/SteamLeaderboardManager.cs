@@ -30,7 +30,7 @@ namespace Lorrevia.Game.Steam.Scores
     /// Steam answers board lookups in order without naming the request, so requests run one at a
     /// time from this queue.
     /// </summary>
-    Queue<LeaderboardRequest> requestedScoreLocations = new Queue<LeaderboardRequest>();
+    Queue<LeaderboardRequest> leaderboardRequests = new Queue<LeaderboardRequest>();
     /// <summary>
     /// Boards are cached per name and location, so global and friends views of one board are
     /// separate objects.
@@ -65,10 +65,10 @@ namespace Lorrevia.Game.Steam.Scores
       }
       else
       {
-        requestedScoreLocations.Enqueue(new LeaderboardRequest(name, location, leaderboardReceivedHandler, parameters));
+        leaderboardRequests.Enqueue(new LeaderboardRequest(name, location, leaderboardReceivedHandler, parameters));
         // Only the first queued request starts processing; the rest are started from the receive
         // callback.
-        if (requestedScoreLocations.Count <= 1)
+        if (leaderboardRequests.Count <= 1)
         {
           ProcessNextRequest();
         }
@@ -79,7 +79,7 @@ namespace Lorrevia.Game.Steam.Scores
     {
       // The request stays queued until its answer arrives, keeping the queue head matched to the
       // pending lookup.
-      LeaderboardRequest request = requestedScoreLocations.Peek();
+      LeaderboardRequest request = leaderboardRequests.Peek();
       ELeaderboardSortMethod esm = (sortMode == SortModes.Ascending) ? ELeaderboardSortMethod.Ascending : ELeaderboardSortMethod.Descending;
       // The board is created with the current sort mode if it does not exist; the display type is
       // always milliseconds.
@@ -92,9 +92,9 @@ namespace Lorrevia.Game.Steam.Scores
       Debug.Log("Leaderboard received: " + (leaderboard != null ? leaderboard.LeaderboardName : "null"));
 
       // An answer with nothing queued is ignored.
-      if (requestedScoreLocations.Count > 0)
+      if (leaderboardRequests.Count > 0)
       {
-        LeaderboardRequest l = requestedScoreLocations.Dequeue();
+        LeaderboardRequest l = leaderboardRequests.Dequeue();
         if (leaderboard != null)
         {
           SteamLeaderboard si = new SteamLeaderboard(this, leaderboard, l.Location);
@@ -112,7 +112,7 @@ namespace Lorrevia.Game.Steam.Scores
             l.Handler(null, LeaderboardRequestResult.Failed_LowLevelError, l.HandlerParameters);
           }
         }
-        if (requestedScoreLocations.Count > 0)
+        if (leaderboardRequests.Count > 0)
         {
           ProcessNextRequest();
         }
