@@ -129,14 +129,11 @@ namespace Lorrevia.Game.Steam.Scores
 
       RequestLeaderboard(playerIndex, leaderboardName, location, period, parameters, delegate(ILeaderboard il, LeaderboardRequestResult result, object parameters2)
       {
-        // Stored so the same delegate is reused if this lambda runs again.
-        LeaderboardScoreRequestHandler lsrh = null;
-
         if (il != null)
         {
           // Zero rows on each side asks for the player's own entry only.
           il.RequestScoresAroundPlayer(playerIndex, 0, 0, parameters,
-            lsrh ?? (lsrh = delegate(ILeaderboard leaderboard, LeaderboardRequestResult requestResult, IEnumerable<ILeaderboardEntry> list, int firstEntryIndex, int entryCount, object parameters3)
+            delegate(ILeaderboard leaderboard, LeaderboardRequestResult requestResult, IEnumerable<ILeaderboardEntry> list, int firstEntryIndex, int entryCount, object parameters3)
             {
               if (list != null)
               {
@@ -156,7 +153,7 @@ namespace Lorrevia.Game.Steam.Scores
               {
                 positionReceivedHandler(-1, entryCount, parameters);
               }
-            }));
+            });
         }
         else
         {
