@@ -174,7 +174,7 @@ namespace Tests
       Assert.Equal(42, entry.Score);
       Assert.Equal(new[] { 5 }, entry.ExtraData);
       Assert.Equal(0, entry.GlobalRank);
-      Assert.Equal(new DateTime(0), entry.Date);
+      Assert.Equal(DateTime.MinValue, entry.Date);
     }
   }
 }

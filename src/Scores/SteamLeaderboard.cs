@@ -40,7 +40,7 @@ namespace Lorrevia.Game.Steam.Scores
       this.manager = manager;
       this.leaderboard = leaderboard;
       this.location = location;
-      this.period = 0;
+      this.period = ScorePeriod.AllTime;
       this.bufferedEntries = new List<ILeaderboardEntry>(ScoresPerRequest);
       this.minRank = -1;
       this.maxRank = -1;

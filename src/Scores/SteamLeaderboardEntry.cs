@@ -42,7 +42,7 @@ namespace Lorrevia.Game.Steam.Scores
     /// <summary>
     /// Steam entries carry no date, so a fixed zero date is returned.
     /// </summary>
-    public DateTime Date { get { return new DateTime(0); } }
+    public DateTime Date { get { return DateTime.MinValue; } }
 
     public bool DownloadAttachedFile(Action<byte[]> fileReceivedHandler)
     {
