@@ -92,8 +92,8 @@ namespace Lorrevia.Game.Steam.Scores
         // Converts the 1-based requested rank to a buffer offset; e.g. requested rank 51 with
         // minRank 1 gives offset 50.
         int start = GameMath.Clamp(0, bufferedEntries.Count, requestedStartRank - minRank);
-        int count2 = GameMath.Clamp(0, bufferedEntries.Count - start, requestedCount);
-        IEnumerable<ILeaderboardEntry> range = bufferedEntries.GetRange(start, count2);
+        int rangeCount = GameMath.Clamp(0, bufferedEntries.Count - start, requestedCount);
+        IEnumerable<ILeaderboardEntry> range = bufferedEntries.GetRange(start, rangeCount);
         
         // The first index passed is 0-based: minRank 1 and offset 50 give 50.
         entriesReceivedHandler(this, LeaderboardRequestResult.Success, range, minRank + start - 1, EntryCount, entriesReceivedHandlerParameters);
@@ -123,9 +123,9 @@ namespace Lorrevia.Game.Steam.Scores
         {
           int bufferedStartIndex = Math.Min(startIndex + 1 - minRank, bufferedEntries.Count);
           // Clamped to the buffer, so a range past the end returns fewer entries.
-          int count2 = Math.Min(endIndex - startIndex, bufferedEntries.Count - bufferedStartIndex);
-          Debug.Log("Retrieving cached entries (start " + startIndex + " end " + endIndex + " minRank " + minRank + " maxRank " + maxRank + " (from " + bufferedStartIndex + ", count " + count2 + ")");
-          entriesReceivedHandler(this, LeaderboardRequestResult.Success, bufferedEntries.GetRange(bufferedStartIndex, count2), minRank + bufferedStartIndex - 1, EntryCount, parameters);
+          int rangeCount = Math.Min(endIndex - startIndex, bufferedEntries.Count - bufferedStartIndex);
+          Debug.Log("Retrieving cached entries (start " + startIndex + " end " + endIndex + " minRank " + minRank + " maxRank " + maxRank + " (from " + bufferedStartIndex + ", count " + rangeCount + ")");
+          entriesReceivedHandler(this, LeaderboardRequestResult.Success, bufferedEntries.GetRange(bufferedStartIndex, rangeCount), minRank + bufferedStartIndex - 1, EntryCount, parameters);
           return;
         }
 
