@@ -94,22 +94,22 @@ namespace Lorrevia.Game.Steam.Scores
       // An answer with nothing queued is ignored.
       if (leaderboardRequests.Count > 0)
       {
-        LeaderboardRequest l = leaderboardRequests.Dequeue();
+        LeaderboardRequest request = leaderboardRequests.Dequeue();
         if (leaderboard != null)
         {
-          SteamLeaderboard si = new SteamLeaderboard(this, leaderboard, l.Location);
+          SteamLeaderboard steamLeaderboard = new SteamLeaderboard(this, leaderboard, request.Location);
           // Keyed by the name Steam returns, so a lookup under a different name is not cached.
-          leaderboards[new KeyValuePair<string, ScoreLocations>(si.Name, si.Location)] = si;
-          if (l.Handler != null)
+          leaderboards[new KeyValuePair<string, ScoreLocations>(steamLeaderboard.Name, steamLeaderboard.Location)] = steamLeaderboard;
+          if (request.Handler != null)
           {
-            l.Handler(si, LeaderboardRequestResult.Success, l.HandlerParameters);
+            request.Handler(steamLeaderboard, LeaderboardRequestResult.Success, request.HandlerParameters);
           }
         }
         else
         {
-          if (l.Handler != null)
+          if (request.Handler != null)
           {
-            l.Handler(null, LeaderboardRequestResult.Failed_LowLevelError, l.HandlerParameters);
+            request.Handler(null, LeaderboardRequestResult.Failed_LowLevelError, request.HandlerParameters);
           }
         }
         if (leaderboardRequests.Count > 0)
